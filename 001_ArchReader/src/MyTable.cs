@@ -1,4 +1,3 @@
-using PCom;
 using System.Linq;
 using System.Text;
 
