@@ -42,6 +42,7 @@ namespace HeatMeter
             Parameter = param;
             ParamValue = new ParamValueCL();
             ParamValue.SetValue(startVal);
+            Parameter.SetValue(startVal);
         }
 
         public ParameterCL(ParamType param, UInt32 startVal)
@@ -49,12 +50,14 @@ namespace HeatMeter
             Parameter = param;
             ParamValue = new ParamValueCL();
             ParamValue.SetValue(startVal);
+            Parameter.SetValue(startVal);
         }
         public ParameterCL(ParamType param, byte[] startVal)
         {
             Parameter = param;
             ParamValue = new ParamValueCL();
             ParamValue.SetValue(startVal);
+            Parameter.SetValue(startVal);
         }
 
         public void SetValue(uint data)
