@@ -56,11 +56,13 @@ class Meter
         {
             int n = port.Read(chunk, 0, chunk.Length);
             buffer.AddRange(chunk.Take(n));
+            int received = buffer.Count;
             byte[] reply;
             while (TryTakeRequest(buffer, out reply))
             {
                 if (reply == null) continue;
-                Thread.Sleep(30); // a real meter takes a moment before it answers
+                // a real meter answers once the request has crossed the line (10 bits a byte) and a moment more
+                Thread.Sleep(received * 10 * 1000 / port.BaudRate + 30);
                 port.Write(reply, 0, reply.Length);
             }
         }
