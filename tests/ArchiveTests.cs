@@ -11,10 +11,10 @@ namespace Tests
 {
     public class ArchiveTests
     {
-        static readonly DateTime Start = new DateTime(2026, 3, 1, 10, 0, 0);
+        internal static readonly DateTime Start = new DateTime(2026, 3, 1, 10, 0, 0);
 
         // Payload as the meter sends it: mask, start time, then one float a note.
-        static byte[] Payload(ArchivesCl.ChennelMask mask, DateTime start, params byte[][] notes)
+        internal static byte[] Payload(ArchivesCl.ChennelMask mask, DateTime start, params byte[][] notes)
         {
             var data = new List<byte>(BitConverter.GetBytes((uint)mask));
             data.AddRange(new[] { (byte)(start.Year - 2000), (byte)start.Month, (byte)start.Day, (byte)start.Hour, (byte)start.Minute, (byte)start.Second });
@@ -22,7 +22,7 @@ namespace Tests
             return data.ToArray();
         }
 
-        static ArchiveDataKeeper TwoChannels()
+        internal static ArchiveDataKeeper TwoChannels()
         {
             var keeper = new ArchiveDataKeeper(12345678);
             Assert.Equal(Errors.NO_ERROR, keeper.AddArchData(Payload(ArchivesCl.ChennelMask.Energy, Start,

@@ -20,7 +20,7 @@ namespace ArchReader
         private const int READING_WORK = 1;
         private const int READING_STOP = 2;
         private Thread CurentThread = null;
-        protected HeatMeter.Errors curentErrors = HeatMeter.Errors.NoError;
+        protected HeatMeter.Errors curentErrors = HeatMeter.Errors.NO_ERROR;
         public HeatMeter.Errors CurentErrors { get; protected set; }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace ArchReader
                 foreach (var task in TaskPull)
                 {
                     Errors err = task(inputData);
-                    if (err != Errors.NoError)
+                    if (err != Errors.NO_ERROR)
                     {
                         if (ErrorTransmitionEvent != null)
                             ErrorTransmitionEvent(ConvertErrors.ErrorsToString(err));
@@ -285,7 +285,7 @@ namespace ArchReader
                     // so later tasks for this meter use that address.
                     NetAddr = CTK15.GetNetAddr();
                     CTK15.SetAddress(NetAddr);
-                    // An address equal to the last accepted one throws WrongAddressValue, which
+                    // An address equal to the last accepted one throws DUPLICATE_ADDRESS, which
                     // CheckResumeWork retries. For example, the first meter is compared against
                     // 0xff, so a reading of 5 is accepted; if the next meter also reports 5, the
                     // read repeats until another value comes back or reading is stopped.
@@ -303,7 +303,7 @@ namespace ArchReader
                     }
                     else
                     {
-                        throw new ErrorException(Errors.WrongAddressValue);
+                        throw new ErrorException(Errors.DUPLICATE_ADDRESS);
                     }
                 }
                 catch (ErrorException ex)
@@ -321,7 +321,7 @@ namespace ArchReader
             }
             IsReadingNow = false;
 
-            return Errors.NoError;
+            return Errors.NO_ERROR;
         }
         public Errors GetFirmVersion(WorkForm.FormDataType _data)
         {
@@ -446,15 +446,15 @@ namespace ArchReader
             return CurentErrors;
         }
         /// <summary>
-        /// True means the failed read is repeated; only PortCloseFailed, PortNotFound and
-        /// WrongAddressValue do so, and every other value, including ones not listed, ends the
+        /// True means the failed read is repeated; only PORT_CLOSE_UNKNOWN, PortNotFound and
+        /// DUPLICATE_ADDRESS do so, and every other value, including ones not listed, ends the
         /// loop.
         /// </summary>
         private bool CheckResumeWork(HeatMeter.Errors _err)
         {
             switch (_err)
             {
-                case Errors.NoError:                    return false;
+                case Errors.NO_ERROR:                    return false;
                 
                 // OS Errors
                 case Errors.GenericOsError:             return false;
@@ -465,7 +465,7 @@ namespace ArchReader
                 case Errors.LabelOSError:               return false;
                 // Port Errors
                 case Errors.PortOpenFailed:             return false;
-                case Errors.PortCloseFailed:            return true;
+                case Errors.PORT_CLOSE_UNKNOWN:            return true;
                 case Errors.PortNotFound:               return true;
                 case Errors.ReadingStop:                return false;
                 case Errors.TimeoutExceeded:            return false;
@@ -480,7 +480,7 @@ namespace ArchReader
                 // Link Errors
                 case Errors.LinkControlBlockError:      return false;
                 case Errors.PackageRepeatLiimitReached: return false;
-                case Errors.WrongAddressValue:          return true;
+                case Errors.DUPLICATE_ADDRESS:          return true;
                 case Errors.UnknownPackageType:         return false;
                 case Errors.CanceledByUser:             return false;
 

@@ -77,6 +77,8 @@ namespace HeatMeter
                     return "Wrong device condition or parameters out of range";
                 case Errors.PROTOCOL_VALUE_MASK_MISMATCH:
                     return "The mask channel mismatch between the mask in the request and шт the answer";
+                case Errors.PortOpenFailed:
+                    return "Port settings are not set";
                 default:
                     return "Ahtung!!!";
             }
@@ -149,6 +151,8 @@ namespace HeatMeter
                     return "Неверное состояние прибора или параметров";
                 case Errors.PROTOCOL_VALUE_MASK_MISMATCH:
                     return "Несоответствие маски каналов между маской в запросе и в ответе";
+                case Errors.PortOpenFailed:
+                    return "Не заданы настройки порта";
                 default:
                     return "Ваще псдц што происходит";
             }

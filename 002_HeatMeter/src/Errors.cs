@@ -71,6 +71,29 @@ namespace HeatMeter
 
         PROTOCOL_VALUE_MASK_MISMATCH = 65, //Значение параметра не допустимо для параметра с маской бит
 
+        // Errors of the ArchReader program (MainAction)
+        GenericOsError = 80,
+        MemoryOSError = 81,
+        ParameterOSError = 82,
+        ResourceOSError = 83,
+        SurfaceOSError = 84,
+        LabelOSError = 85,
+        PortOpenFailed = 86,
+        PortNotFound = 87,
+        ReadingStop = 88,
+        TimeoutExceeded = 89,
+        DataArrayTooBig = 90,
+        DataArrayTooSmall = 91,
+        EmptyArray = 92,
+        DataAlignmentError = 93,
+        WrongArraySize = 94,
+        WrongConversionType = 95,
+        WrongControlBlockKind = 96,
+        LinkControlBlockError = 97,
+        PackageRepeatLiimitReached = 98,
+        UnknownPackageType = 99,
+        CanceledByUser = 100,
+
         UNKNOWN_ERROR = UInt16.MaxValue,
     }
 }

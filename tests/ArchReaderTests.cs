@@ -1,0 +1,40 @@
+using System.IO.Ports;
+using ArchReader;
+using Xunit;
+
+namespace Tests
+{
+    public class ArchReaderTests
+    {
+        [Fact]
+        public void StorageGivesBackWhatWasStored()
+        {
+            System.IO.File.Delete(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "port.txt"));
+            Storage.UpdatePortFromFile();
+            Assert.False(Storage.IsConfigured);
+            Assert.Null(Storage.GetPortConf());
+
+            Storage.PortConfSet(new SerialPort("/dev/ttyUSB7", 19200, Parity.Even, 7, StopBits.Two));
+            Storage.UpdatePortFromFile();
+            Assert.True(Storage.IsConfigured);
+            var port = Storage.GetPortConf();
+            Assert.Equal("/dev/ttyUSB7", port.PortName);
+            Assert.Equal(19200, port.BaudRate);
+            Assert.Equal(Parity.Even, port.Parity);
+            Assert.Equal(7, port.DataBits);
+            Assert.Equal(StopBits.Two, port.StopBits);
+        }
+
+        [Fact]
+        public void TableRowsSaveAsCsvAndTextWithoutEmptyFields()
+        {
+            var cells = ArchiveTests.TwoChannels().ToCells();
+            var head = new MyTable(cells[0][0], cells[0][1]);
+            var c = cells[1];
+            var row = new MyTable(c[0], c[1], c[2], c[3], c[4], c[5], c[6], c[7], c[8], c[9], c[10], c[11], c[12], c[13], c[14], c[15]);
+            Assert.Equal("Серийный номер;12345678;", head.ToCSV());
+            Assert.Equal(ArchiveTests.Start + ";" + 1.5f + ";0000000000000101;3;", row.ToCSV());
+            Assert.Equal(string.Format("{0,30}{1,22}{2,22}{3,22}", ArchiveTests.Start, 1.5f, "0000000000000101", "3"), row.ToTXT());
+        }
+    }
+}
