@@ -3,6 +3,9 @@
  * Mono's SerialPort open a pseudo-terminal. Opening a port sets the modem lines (DTR, RTS) with
  * TIOCMGET/TIOCMSET, which a Linux pty refuses with ENOTTY; here those calls, and only when they
  * fail that way, report success (TIOCMGET: no line set). Every other ioctl goes to the real one.
+ * A real serial port also starts with nothing to read when it is opened, while a pty keeps what
+ * arrived when nobody had it open (say, a meter's late answer after a stopped read): so when Mono
+ * reads or sets the modem lines on opening a pty, the input waiting there is dropped too.
  * Build: gcc -shared -fPIC -o ptyshim.so ptyshim.c -ldl
  */
 #define _GNU_SOURCE
@@ -10,6 +13,7 @@
 #include <errno.h>
 #include <stdarg.h>
 #include <sys/ioctl.h>
+#include <termios.h>
 
 int ioctl(int fd, unsigned long request, ...)
 {
@@ -26,6 +30,7 @@ int ioctl(int fd, unsigned long request, ...)
     {
         if (request == TIOCMGET && arg)
             *(int *)arg = 0;
+        tcflush(fd, TCIFLUSH);
         return 0;
     }
     return result;

@@ -204,9 +204,11 @@ namespace ArchReader
             {
                 CTK15 = ctk;
                 ComConfig();
-                foreach (var task in TaskPull)
+                // Indexed, not enumerated: StopComunication empties the queue while a task runs,
+                // and the remaining tasks are then skipped.
+                for (int i = 0; i < TaskPull.Count; i++)
                 {
-                    Errors err = task(inputData);
+                    Errors err = TaskPull[i](inputData);
                     if (err != Errors.NO_ERROR)
                     {
                         if (ErrorTransmitionEvent != null)
@@ -365,7 +367,7 @@ namespace ArchReader
             IsReadingNow = true;
 
             if (NewStatusEvent != null)
-                NewStatusEvent("Network address receiving");
+                NewStatusEvent("Total work hours receiving");
             while (IsReadingNow)
             {
                 try
@@ -407,7 +409,7 @@ namespace ArchReader
         {
             IsReadingNow = true;
             if (NewStatusEvent != null)
-                NewStatusEvent("Network address receiving");
+                NewStatusEvent("Error work hours receiving");
             while (IsReadingNow)
             {
                 try
