@@ -1,4 +1,6 @@
 using System.IO.Ports;
+using System.Linq;
+using System.Windows.Forms;
 using ArchReader;
 using Xunit;
 
@@ -35,6 +37,31 @@ namespace Tests
             Assert.Equal("Серийный номер;12345678;", head.ToCSV());
             Assert.Equal(ArchiveTests.Start + ";" + 1.5f + ";0000000000000101;3;", row.ToCSV());
             Assert.Equal(string.Format("{0,30}{1,22}{2,22}{3,22}", ArchiveTests.Start, 1.5f, "0000000000000101", "3"), row.ToTXT());
+        }
+
+        [Fact]
+        public void PortDialogChecksTheSettingsByOpeningThePortAndSavesThem()
+        {
+            using (var form = new ComParSet())
+            {
+                form.Show();
+                var port = (ComboBox)form.Controls["Port_comboBox"];
+                var baudRate = form.Controls["BaudRate_textBox"];
+                var ok = (Button)form.Controls["Ok_button"];
+                Assert.Contains(Line.Port, port.Items.Cast<string>());
+                port.Text = Line.Port;
+                baudRate.Text = "96O0";
+                ok.PerformClick();
+                Assert.True(form.Visible);
+
+                baudRate.Text = "19200";
+                ok.PerformClick();
+                Assert.False(form.Visible);
+            }
+            Storage.UpdatePortFromFile();
+            var stored = Storage.GetPortConf();
+            Assert.Equal(Line.Port, stored.PortName);
+            Assert.Equal(19200, stored.BaudRate);
         }
     }
 }
