@@ -456,7 +456,7 @@ namespace ArchReader
         {
             switch (_err)
             {
-                case Errors.NO_ERROR:                    return false;
+                case Errors.NO_ERROR:                   return false;
                 
                 // OS Errors
                 case Errors.GenericOsError:             return false;
@@ -467,7 +467,7 @@ namespace ArchReader
                 case Errors.LabelOSError:               return false;
                 // Port Errors
                 case Errors.PortOpenFailed:             return false;
-                case Errors.PORT_CLOSE_UNKNOWN:            return true;
+                case Errors.PORT_CLOSE_UNKNOWN:         return true;
                 case Errors.PortNotFound:               return true;
                 case Errors.ReadingStop:                return false;
                 case Errors.TimeoutExceeded:            return false;

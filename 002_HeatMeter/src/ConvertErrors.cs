@@ -78,7 +78,7 @@ namespace HeatMeter
                 case Errors.PROTOCOL_VALUE_MASK_MISMATCH:
                     return "The mask channel mismatch between the mask in the request and шт the answer";
                 case Errors.PortOpenFailed:
-                    return "Port settings are not set";
+                    return "Port open failed: the port settings are not set";
                 default:
                     return "Ahtung!!!";
             }
@@ -152,7 +152,7 @@ namespace HeatMeter
                 case Errors.PROTOCOL_VALUE_MASK_MISMATCH:
                     return "Несоответствие маски каналов между маской в запросе и в ответе";
                 case Errors.PortOpenFailed:
-                    return "Не заданы настройки порта";
+                    return "Не удалось открыть порт: не заданы настройки порта";
                 default:
                     return "Ваще псдц што происходит";
             }
