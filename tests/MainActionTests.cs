@@ -130,6 +130,14 @@ namespace Tests
         }
 
         [Fact]
+        public void AFailedReadIsReportedForThatMeterAlone()
+        {
+            Run(new WorkForm.FormDataType { SerialNumber = { 11111111, Line.First } }, Action.GetFirmVersion);
+            Assert.Equal(1, Status.Count(s => s == ConvertErrors.ErrorsToString(Errors.PORT_NO_BYTES_TO_READ)));
+            Assert.Contains("firmware 5", Status);
+        }
+
+        [Fact]
         public void TwoMetersReportingOneAddressRepeatTheReadUntilStopped()
         {
             Action.TaskAdd(Action.GetAddr);

@@ -208,6 +208,7 @@ namespace ArchReader
                 // and the remaining tasks are then skipped.
                 for (int i = 0; i < TaskPull.Count; i++)
                 {
+                    CurentErrors = Errors.NO_ERROR;
                     Errors err = TaskPull[i](inputData);
                     if (err != Errors.NO_ERROR)
                     {
@@ -253,6 +254,7 @@ namespace ArchReader
                 catch (ErrorException ex)
                 {
                     IsReadingNow = CheckResumeWork(ex.ExError);
+                    if (!IsReadingNow) CurentErrors = ex.ExError;
                 }
                 catch (Exception ex)
                 {
@@ -348,6 +350,7 @@ namespace ArchReader
                 catch (ErrorException ex)
                 {
                     IsReadingNow = CheckResumeWork(ex.ExError);
+                    if (!IsReadingNow) CurentErrors = ex.ExError;
                 }
                 catch (Exception ex)
                 {
@@ -391,6 +394,7 @@ namespace ArchReader
                 catch (ErrorException ex)
                 {
                     IsReadingNow = CheckResumeWork(ex.ExError);
+                    if (!IsReadingNow) CurentErrors = ex.ExError;
                 }
                 catch (Exception ex)
                 {
@@ -433,6 +437,7 @@ namespace ArchReader
                 catch (ErrorException ex)
                 {
                     IsReadingNow = CheckResumeWork(ex.ExError);
+                    if (!IsReadingNow) CurentErrors = ex.ExError;
                 }
                 catch (Exception ex)
                 {
