@@ -138,6 +138,37 @@ namespace Tests
         }
 
         [Fact]
+        public void StartDuringAnArchiveReadEndsItAndTheNextReadWorks()
+        {
+            var start = new DateTime(2026, 1, 1);
+            var data = new WorkForm.FormDataType
+            {
+                SerialNumber = { Line.First },
+                ChennelMask = ArchivesCl.ChennelMask.Energy,
+                ArchiveType = ArchivesCl.ArchiveTypes.Hourly,
+                StartTime = start,
+                EndTime = start.AddHours(23),
+            };
+            // The read's thread is held in its last step until Start stops it, so that it goes on
+            // over CTK at once, as a read does when a stop lands just as it ends.
+            var held = new ManualResetEvent(false);
+            Action.NewArchiveDataEvent += keeper => { held.Set(); SpinWait.SpinUntil(() => !Action.IsReadingNow, 10000); };
+            int completed = 0;
+            Action.AllActionCompletedEvent += () => Interlocked.Increment(ref completed);
+            Action.TaskAdd(Action.GetArchives);
+            Action.TasksRun(data);
+            Assert.True(held.WaitOne(TimeSpan.FromSeconds(60)));
+            Run(data, Action.GetArchives);
+            Thread.Sleep(500);
+            // The stopped run ends too: an exception on its thread would end the program, while
+            // the test host only drops that thread.
+            Assert.Equal(2, completed);
+
+            Run(Action.GetAddr);
+            Assert.Contains("Network address received", Status);
+        }
+
+        [Fact]
         public void TwoMetersReportingOneAddressRepeatTheReadUntilStopped()
         {
             Action.TaskAdd(Action.GetAddr);

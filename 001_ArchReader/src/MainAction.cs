@@ -164,6 +164,13 @@ namespace ArchReader
         /// </summary>
         public void TasksRun(WorkForm.FormDataType inputData)
         {
+            // A previous run that is still alive is stopped and joined before CTK, which it
+            // enumerates, is rebuilt and the new thread starts.
+            if (CurentThread != null && CurentThread.IsAlive)
+            {
+                StopComunication(); CurentThread.Join();
+            }
+
             CTK.Clear();
 
             foreach (var adr in inputData.SerialNumber)// тут получаем несколько счетчиков
@@ -175,13 +182,6 @@ namespace ArchReader
                     if (ErrorTransmitionEvent != null)
                         ErrorTransmitionEvent(ConvertErrors.ErrorsToString(Errors.PortOpenFailed));
                 }
-            }
-
-            // A previous run that is still alive is stopped and joined before the new thread
-            // starts.
-            if (CurentThread != null && CurentThread.IsAlive)
-            {
-                StopComunication(); CurentThread.Join();
             }
 
             CurentThread = new Thread(() =>
