@@ -107,15 +107,7 @@ namespace Tests
         [Fact]
         public void StopEndsAnArchiveReadAndTheNextReadWorks()
         {
-            var start = new DateTime(2026, 1, 1);
-            var data = new WorkForm.FormDataType
-            {
-                SerialNumber = { Line.First },
-                ChennelMask = ArchivesCl.ChennelMask.Energy,
-                ArchiveType = ArchivesCl.ArchiveTypes.Hourly,
-                StartTime = start,
-                EndTime = start.AddDays(40),
-            };
+            var data = HourlyEnergyOfFirstMeter(TimeSpan.FromDays(40));
             Action.TaskAdd(Action.GetArchives);
             Action.TasksRun(data);
             WaitForRequests(5);
@@ -140,15 +132,7 @@ namespace Tests
         [Fact]
         public void StartDuringAnArchiveReadEndsItAndTheNextReadWorks()
         {
-            var start = new DateTime(2026, 1, 1);
-            var data = new WorkForm.FormDataType
-            {
-                SerialNumber = { Line.First },
-                ChennelMask = ArchivesCl.ChennelMask.Energy,
-                ArchiveType = ArchivesCl.ArchiveTypes.Hourly,
-                StartTime = start,
-                EndTime = start.AddHours(23),
-            };
+            var data = HourlyEnergyOfFirstMeter(TimeSpan.FromHours(23));
             // The read's thread is held in its last step until Start stops it, so that it goes on
             // over CTK at once, as a read does when a stop lands just as it ends.
             var held = new ManualResetEvent(false);
@@ -188,6 +172,20 @@ namespace Tests
             Storage.UpdatePortFromFile();
             Run(Action.GetAddr);
             Assert.Contains(ConvertErrors.ErrorsToString(Errors.PortOpenFailed), Status);
+        }
+
+        // The first meter's hourly energy archive from 2026-01-01 over the given period.
+        static WorkForm.FormDataType HourlyEnergyOfFirstMeter(TimeSpan period)
+        {
+            var start = new DateTime(2026, 1, 1);
+            return new WorkForm.FormDataType
+            {
+                SerialNumber = { Line.First },
+                ChennelMask = ArchivesCl.ChennelMask.Energy,
+                ArchiveType = ArchivesCl.ArchiveTypes.Hourly,
+                StartTime = start,
+                EndTime = start + period,
+            };
         }
 
         // Counts the requests sent on the line in the next half second, waiting for at least the given number.
