@@ -42,12 +42,16 @@ namespace Tests
         [Fact]
         public void PortDialogChecksTheSettingsByOpeningThePortAndSavesThem()
         {
+            // as a first opening with no port on the system leaves it, with nothing stored
+            ComParSet.PortForData = null;
+            System.IO.File.Delete(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "port.txt"));
             using (var form = new ComParSet())
             {
                 form.Show();
                 var port = (ComboBox)form.Controls["Port_comboBox"];
                 var baudRate = form.Controls["BaudRate_textBox"];
                 var ok = (Button)form.Controls["Ok_button"];
+                Assert.Equal("9600", baudRate.Text);
                 Assert.Contains(Line.Port, port.Items.Cast<string>());
                 port.Text = Line.Port;
                 baudRate.Text = "96O0";

@@ -51,9 +51,11 @@ namespace ArchReader
             else
             {
                 // With no ports PortForData becomes null, so form_update shows "NONE" everywhere
-                // and form_read fails at its first assignment.
+                // and form_read fails at its first assignment; a later Load with a port makes a
+                // new one.
                 if (SerialPort.GetPortNames().Length != 0)
                 {
+                    if (PortForData == null) PortForData = new SerialPort();
                     PortForData.PortName = ArrayComPortsNames[0];
                     PortForData.BaudRate = 9600;
                     PortForData.StopBits = StopBits.One;
