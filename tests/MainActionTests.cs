@@ -136,17 +136,18 @@ namespace Tests
             // The read's thread is held in its last step until Start stops it, so that it goes on
             // over CTK at once, as a read does when a stop lands just as it ends.
             var held = new ManualResetEvent(false);
-            Action.NewArchiveDataEvent += keeper => { held.Set(); SpinWait.SpinUntil(() => !Action.IsReadingNow, 10000); };
+            Action.NewArchiveDataEvent += keeper => { if (held.WaitOne(0)) return; held.Set(); SpinWait.SpinUntil(() => !Action.IsReadingNow, 10000); };
             int completed = 0;
             Action.AllActionCompletedEvent += () => Interlocked.Increment(ref completed);
             Action.TaskAdd(Action.GetArchives);
             Action.TasksRun(data);
             Assert.True(held.WaitOne(TimeSpan.FromSeconds(60)));
             Run(data, Action.GetArchives);
-            Thread.Sleep(500);
+            SpinWait.SpinUntil(() => completed == 2, 60000);
             // The stopped run ends too: an exception on its thread would end the program, while
             // the test host only drops that thread.
             Assert.Equal(2, completed);
+            Assert.Equal(2, Status.Count(s => s.StartsWith("Серийный номер")));
 
             Run(Action.GetAddr);
             Assert.Contains("Network address received", Status);
@@ -172,6 +173,8 @@ namespace Tests
             Storage.UpdatePortFromFile();
             Run(Action.GetAddr);
             Assert.Contains(ConvertErrors.ErrorsToString(Errors.PortOpenFailed), Status);
+            // and the address read that then fails on that port reports its own error
+            Assert.Contains(ConvertErrors.ErrorsToString(Errors.PORT_INVALID_CONDITION), Status);
         }
 
         // The first meter's hourly energy archive from 2026-01-01 over the given period.

@@ -114,6 +114,10 @@ namespace ArchReader
         /// object, so a value one task writes into it is seen by later tasks and by later meters.
         /// </summary>
         private List<Func<WorkForm.FormDataType, Errors>> TaskPull = new List<Func<WorkForm.FormDataType, Errors>>();
+        /// <summary>
+        /// How many tasks at the head of TaskPull belong to the run that TasksRun last started.
+        /// </summary>
+        private int CurentTasksCount = 0;
         public MainAction()
         {
             
@@ -137,7 +141,7 @@ namespace ArchReader
         /// </summary>
         public void StopComunication()
         {
-            TaskPull.Clear();
+            TaskPull.Clear(); CurentTasksCount = 0;
             if (CurentThread != null && CurentThread.IsAlive)
             {
                 IsReadingNow = false;
@@ -165,11 +169,15 @@ namespace ArchReader
         public void TasksRun(WorkForm.FormDataType inputData)
         {
             // A previous run that is still alive is stopped and joined before CTK, which it
-            // enumerates, is rebuilt and the new thread starts.
+            // enumerates, is rebuilt and the new thread starts; the tasks queued after that run's
+            // own are put back after the stop empties the queue.
             if (CurentThread != null && CurentThread.IsAlive)
             {
+                var tasks = TaskPull.GetRange(CurentTasksCount, TaskPull.Count - CurentTasksCount);
                 StopComunication(); CurentThread.Join();
+                TaskPull.AddRange(tasks);
             }
+            CurentTasksCount = TaskPull.Count;
 
             CTK.Clear();
 
@@ -313,6 +321,7 @@ namespace ArchReader
                 catch (ErrorException ex)
                 {
                     IsReadingNow = CheckResumeWork(ex.ExError);
+                    if (!IsReadingNow) CurentErrors = ex.ExError;
                 }
                 catch (Exception ex)
                 {
@@ -325,7 +334,7 @@ namespace ArchReader
             }
             IsReadingNow = false;
 
-            return Errors.NO_ERROR;
+            return CurentErrors;
         }
         public Errors GetFirmVersion(WorkForm.FormDataType _data)
         {
