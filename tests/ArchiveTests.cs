@@ -64,6 +64,16 @@ namespace Tests
             Assert.Contains("101 | 3", text);
             Assert.Contains("Теплосчетчик серийный номер:12345678", keeper.ToCSV213().ToString());
             Assert.Contains("Теплосчетчик серийный номер:12345678", keeper.ToText213().ToString());
+
+            // a note with no error flags beside ones with them
+            Assert.Equal(Errors.NO_ERROR, keeper.AddArchData(Payload(ArchivesCl.ChennelMask.Energy, Start.AddHours(2),
+                BitConverter.GetBytes(4.5f)), ArchivesCl.ArchiveTypes.Hourly));
+            Assert.Contains(4.5f.ToString(), keeper.ToText().ToString());
+
+            // reverse volume alone
+            var reverse = new ArchiveDataKeeper(12345678);
+            reverse.AddArchData(Payload(ArchivesCl.ChennelMask.ReverseVolume, Start, BitConverter.GetBytes(6.5f)), ArchivesCl.ArchiveTypes.Hourly);
+            Assert.Contains(Start + ";" + 6.5f + ";", reverse.ToCSV().ToString());
         }
 
         [Fact]
@@ -92,6 +102,11 @@ namespace Tests
             }
             Assert.Equal(ArchivesCl.ChennelMask.Energy, requests[0].MaskChannel);
             Assert.Equal(ArchivesCl.ChennelMask.WaterVolume, requests[3].MaskChannel);
+
+            // an end earlier in the start's own hour
+            var single = new MultiRequest(ArchivesCl.ArchiveTypes.Hourly, (uint)ArchivesCl.ChennelMask.Energy,
+                Start.AddMinutes(30), Start.AddMinutes(10)).SeparateForSingle();
+            Assert.Equal(Start.AddMinutes(10), single.Single().EndTime);
         }
 
         [Fact]

@@ -73,7 +73,7 @@ namespace HeatMeter.Archives {
         /// <param name="_archType"></param>Тип архива
         /// <returns>При удачном завершении возвращает NO_ERROR В противном случае ARCHIVE_UNKNOWN</returns>
         public Errors AddArchData(byte[] _data, ArchivesCl.ArchiveTypes _archType) {
-            if ((_data.Length - 10) % 4 != 0) return Errors.ARCHIVE_UNKNOWN;
+            if (_data.Length < 10 || (_data.Length - 10) % 4 != 0) return Errors.ARCHIVE_UNKNOWN;
             ArchivesCl.ChennelMask eChennel;
             switch (BitConverter.ToUInt32(_data, 0)) {
                 case (UInt32)ArchivesCl.ChennelMask.TemperatureIn:
@@ -352,7 +352,7 @@ namespace HeatMeter.Archives {
                 if (isImpulse3) result.AppendFormat("{0,23}", attr.Impulse3);
                 if (isImpulse4) result.AppendFormat("{0,23}", attr.Impulse4);
                 if (isDeviceTemperature) result.AppendFormat("{0,23}", attr.DeviceTemperature);
-                if (isErrors) result.AppendFormat("{0,15} | {1}", Convert.ToString((int)attr.Errors, 2), attr.Resets);
+                if (isErrors) result.AppendFormat("{0,15} | {1}", attr.Errors == null ? "" : Convert.ToString((int)attr.Errors, 2), attr.Resets);
                 if (isColdVolume) result.AppendFormat("{0,23}", attr.ColdVolume);
                 if (isHotVolume) result.AppendFormat("{0,23}", attr.HotVolume);
                 if (isHighFlowVolume) result.AppendFormat("{0,23}", attr.HighFlowVolume);
@@ -428,7 +428,7 @@ namespace HeatMeter.Archives {
             if (isHotVolume) result.AppendFormat("{0,23}", "Объем горячей воды");
             if (isHighFlowVolume) result.AppendFormat("{0,23}", "Объем при большом потоке");
 
-            result.Append("\n\r");
+            result.Append("\r\n");
             result.AppendFormat("{0,19}", "");
             if (isWater) result.AppendFormat("{0,23}", "M куб.");
             if (isReverseVolume) result.AppendFormat("{0,23}", "M куб.");
@@ -444,7 +444,7 @@ namespace HeatMeter.Archives {
             if (isColdVolume) result.AppendFormat("{0,23}", "M куб.");
             if (isHotVolume) result.AppendFormat("{0,23}", "M куб.");
             if (isHighFlowVolume) result.AppendFormat("{0,23}", "M куб.");
-            result.Append("\n\r");
+            result.Append("\r\n");
             //------------------------------  данные
             foreach (ArchDataTypeCL attr in AllData) {
                 result.AppendFormat("{0,19}", attr.TimeDate); // время
@@ -462,7 +462,7 @@ namespace HeatMeter.Archives {
                 if (isColdVolume) result.AppendFormat("{0,23}", attr.ColdVolume);
                 if (isHotVolume) result.AppendFormat("{0,23}", attr.HotVolume);
                 if (isHighFlowVolume) result.AppendFormat("{0,23}", attr.HighFlowVolume);
-                result.Append("\n\r");
+                result.Append("\r\n");
             }
 
             result.AppendFormat("-------------------");
@@ -480,7 +480,7 @@ namespace HeatMeter.Archives {
             if (isColdVolume) result.AppendFormat("-----------------------");
             if (isHotVolume) result.AppendFormat("-----------------------");
             if (isHighFlowVolume) result.AppendFormat("-----------------------");
-            result.Append("\n\r");
+            result.Append("\r\n");
             return result;
         }
 
@@ -540,8 +540,9 @@ namespace HeatMeter.Archives {
                 if (attr.HotVolume != null)          isHotVolume         = true; // наличие канала Объем горячей воды
                 if (attr.HighFlowVolume != null)    isHighFlowVolume    = true; // наличие канала Объем при большом потоке
             }
-            if ( !(isWater || isEnergy || isTempIn || isTempOut || isImpulse1 || isImpulse2 ||
-                isImpulse3 || isImpulse4 || isDeviceTemperature || isErrors)) return result;
+            if ( !(isWater || isEnergy || isTempIn || isReverseVolume || isTempOut || isImpulse1 || isImpulse2 ||
+                isImpulse3 || isImpulse4 || isDeviceTemperature || isErrors || isColdVolume || isHotVolume ||
+                isHighFlowVolume)) return result;
             
             result.AppendFormat("Теплосчетчик серийный номер:;{0:D8}\n\n", SerialNumber);
             result.AppendFormat("{0}", "Время;");         // шапка
@@ -557,9 +558,9 @@ namespace HeatMeter.Archives {
             if (isDeviceTemperature) result.AppendFormat("{0}", "Температура устройства;");
             if (isErrors) result.AppendFormat("{0}", "Ошибки;");
             if (isErrors) result.AppendFormat("{0}", "Сбросы;");
-            if (isColdVolume) result.AppendFormat("{0}", "Объем воды;");
-            if (isHotVolume) result.AppendFormat("{0}", "Объем воды;");
-            if (isHighFlowVolume) result.AppendFormat("{0}", "Объем воды;");
+            if (isColdVolume) result.AppendFormat("{0}", "Объем холодной воды;");
+            if (isHotVolume) result.AppendFormat("{0}", "Объем горячей воды;");
+            if (isHighFlowVolume) result.AppendFormat("{0}", "Объем при большом потоке;");
 
             result.AppendFormat("{0}", "\n");
             result.AppendFormat("{0}", ";");
@@ -629,7 +630,7 @@ namespace HeatMeter.Archives {
                 if (attr.Errors != null) isErrors = true; // наличие канала ошибок
             }
             if (!(isWater || isEnergy || isTempIn || isTempOut || isImpulse1 || isImpulse2 ||
-                isDeviceTemperature || isErrors)) return result;
+                isImpulse3 || isImpulse4 || isDeviceTemperature || isErrors)) return result;
 
             result.AppendFormat("Теплосчетчик серийный номер:{0:D8}\n\n", SerialNumber);
             result.AppendFormat("{0}", "Время;");         // шапка

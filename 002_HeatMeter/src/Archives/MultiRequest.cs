@@ -138,8 +138,8 @@ namespace HeatMeter.Archives
 
         public int GetNumRequestsForOneChannel()
         {
-            DateTime endTime = new DateTime(EndTime.Year, EndTime.Month, EndTime.Day, EndTime.Hour, EndTime.Minute, EndTime.Second);
-            DateTime startTime = new DateTime(StartTime.Year, StartTime.Month, StartTime.Day, StartTime.Hour, StartTime.Minute, StartTime.Second);
+            DateTime endTime = new DateTime(EndTime.Year, EndTime.Month, EndTime.Day, EndTime.Hour, 0, 0);
+            DateTime startTime = new DateTime(StartTime.Year, StartTime.Month, StartTime.Day, StartTime.Hour, 0, 0);
 
             DateTime localTime = new DateTime();
             localTime = startTime;
