@@ -69,9 +69,9 @@ namespace Tests
         public void ReadsCurrentValuesResetsAndErrorFlags()
         {
             var meter = Meter(Line.First);
-            var values = meter.GetValues((uint)(ValuesCL.ValuesChannelMask.TemperatureIn | ValuesCL.ValuesChannelMask.Power));
-            Assert.Equal(new uint[] { 1 << 2, 1 << 5 }, values.Select(v => v.MaskChannel));
-            Assert.Equal(new[] { 3f, 7.5f }, values.Select(v => v.Value));
+            var values = meter.GetValues((uint)(ValuesCL.ValuesChannelMask.ResistanceIn | ValuesCL.ValuesChannelMask.TemperatureIn | ValuesCL.ValuesChannelMask.Power));
+            Assert.Equal(new uint[] { 1, 1 << 2, 1 << 5 }, values.Select(v => v.MaskChannel));
+            Assert.Equal(new[] { 0f, 3f, 7.5f }, values.Select(v => v.Value));
             Assert.Equal(3, meter.GetReserNumberValue());
             Assert.Equal(1, meter.GetErrorsFlagvalue());
         }
@@ -82,6 +82,12 @@ namespace Tests
             var meter = Meter(Line.Second);
             meter.SendValuesToDevice(ValuesCL.ValuesChannelMask.PulseInput1, 42.5f);
             Assert.Equal(42.5f, meter.GetValues((uint)ValuesCL.ValuesChannelMask.PulseInput1).Single().Value);
+
+            // a channel other than the one last set for reading
+            var values = new ValuesCL();
+            values.SetMask(ValuesCL.ValuesChannelMask.Power);
+            values.SendToDevice(Line.Second, Line.Open(), ValuesCL.ValuesChannelMask.PulseInput2, 7f);
+            Assert.Equal(7f, meter.GetValues((uint)ValuesCL.ValuesChannelMask.PulseInput2).Single().Value);
         }
 
         [Fact]

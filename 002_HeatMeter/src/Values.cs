@@ -121,7 +121,7 @@ namespace HeatMeter
             values.Clear();
             int index = 0;
             _mask = ChennelMaskOfValues;
-            for (ushort i = 1; i <= 32; i++)
+            for (ushort i = 0; i < 32; i++)
                 if (((_mask & (1 << i)) != 0))
                     if ((1 << (i)) == 4096)
                     {
@@ -153,7 +153,7 @@ namespace HeatMeter
             //Проверка ответа
             UInt32 maskOfWrittenData = BitConverter.ToUInt32(usefulReceivedData, 0);
 
-            if (maskOfWrittenData != ChennelMaskOfValues)
+            if (maskOfWrittenData != (UInt32)Mask_Ch)
             {
                 throw new ErrorException("Возможно не удалось записать. Устройство вернуло неверную маску записываемого параметра.", Errors.PROTOCOL_PARAMETR_WRITE);
             }

@@ -142,8 +142,7 @@ class Meter
     byte[] ReadValues(uint mask)
     {
         var answer = new List<byte>();
-        // bits 1 to 31 first, then bit 0, as the library reads them
-        foreach (int i in Enumerable.Range(1, 31).Concat(new[] { 0 }))
+        foreach (int i in Enumerable.Range(0, 32))
         {
             uint bit = 1u << i;
             if ((mask & bit) == 0) continue;
