@@ -110,7 +110,8 @@ namespace HeatMeter
                     }
                     catch (ErrorException e)
                     {
-                        Progresnoll();
+                        if (Progresnoll != null)
+                            Progresnoll();
                         throw new ErrorException(e.ExError);
                     }
                     if (Progres != null)

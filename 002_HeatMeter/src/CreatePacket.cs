@@ -11,7 +11,7 @@ namespace HeatMeter
         /// <param name="curMess">Служебная информация основного сообщения</param>
         private void HeadMessageMake(ServiceDataType curMess)
         {
-            Array.Clear(dataBuff ,0, dataBuff.Length);
+            Array.Clear(dataBuff, curMess.length - 4, dataBuff.Length - curMess.length + 4);
             UInt32 buf = curMess.serialNumber;
             dataBuff[3] = (byte)(buf % 10);
             buf = buf / 10;

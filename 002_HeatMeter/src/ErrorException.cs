@@ -20,7 +20,7 @@ namespace HeatMeter
         {
             ExError = Errors.NO_ERROR;
         }
-        public ErrorException(string message, Exception ex) : base(message) 
+        public ErrorException(string message, Exception ex) : base(message, ex) 
         {
             ExError = Errors.NO_ERROR;
         }
@@ -29,7 +29,7 @@ namespace HeatMeter
         {
             ExError = error;
         }
-        public ErrorException(string message, Exception ex, Errors error) : base(message)
+        public ErrorException(string message, Exception ex, Errors error) : base(message, ex)
         {
             ExError = error;
         }

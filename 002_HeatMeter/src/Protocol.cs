@@ -118,8 +118,8 @@ namespace HeatMeter
 
         private void SetUsefulData(byte[] _data, int _sizeOfData)
         {
-            if (_sizeOfData>MAX_MESSAGE_SIZE)
-                _sizeOfData = MAX_MESSAGE_SIZE - LENGTH_SERVICE_DATA;
+            if (_sizeOfData>MAX_MESSAGE_SIZE - 1 - LENGTH_SERVICE_DATA)
+                _sizeOfData = MAX_MESSAGE_SIZE - 1 - LENGTH_SERVICE_DATA;
             SizeOfUsefulData = _sizeOfData;
             if(_data!=null && SizeOfUsefulData!=0)
                 Array.Copy(_data, UsefulData, _sizeOfData);
@@ -132,7 +132,7 @@ namespace HeatMeter
             ServiceDataType serviceBlock;
             serviceBlock.serialNumber = _addr;
             serviceBlock.functionCode = _field;
-            serviceBlock.length = (byte)(LENGTH_SERVICE_DATA + _sizeOfUsefulData);
+            serviceBlock.length = (byte)(LENGTH_SERVICE_DATA + SizeOfUsefulData);
             Random r = new Random();
             serviceBlock.ID = (UInt16)r.Next(256);
             serviceBlock.CRC16 = 0x0000;

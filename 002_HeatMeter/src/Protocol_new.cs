@@ -122,10 +122,10 @@ namespace HeatMeter
         private int SizeOfUsefulData = 0;
         private void SetUsefulData(byte[] _data, int _sizeOfData)
         {
-            // A payload over 256 bytes is cut to 246, the room left once the 10 service bytes are
-            // added.
-            if (_sizeOfData > MAX_MESSAGE_SIZE) //Максимальная длина пакета 256
-                _sizeOfData = MAX_MESSAGE_SIZE - LENGTH_SERVICE_DATA; // 256-10=246
+            // A payload over 245 bytes is cut to 245, the room left once the 10 service bytes are
+            // added, since the length byte holds at most 255.
+            if (_sizeOfData > MAX_MESSAGE_SIZE - 1 - LENGTH_SERVICE_DATA) //Максимальная длина пакета 255
+                _sizeOfData = MAX_MESSAGE_SIZE - 1 - LENGTH_SERVICE_DATA; // 255-10=245
 
             SizeOfUsefulData = _sizeOfData;
             if ((_data != null) && ((SizeOfUsefulData) != 0))
@@ -150,7 +150,7 @@ namespace HeatMeter
             SetUsefulData(_usefulData, _sizeOfUsefulData);
             ServiceData.serialNumber = _addr;
             ServiceData.functionCode = _field;
-            ServiceData.length = (byte)(LENGTH_SERVICE_DATA + _sizeOfUsefulData);
+            ServiceData.length = (byte)(LENGTH_SERVICE_DATA + SizeOfUsefulData);
             Random rnd = new Random();
             // The ID is in 0..255 and the reply must echo it, so the high ID byte written into the
             // packet is always 0.
