@@ -231,7 +231,7 @@ namespace ArchReader
             }
             // The queue is emptied after the run, so tasks have to be added again before the next
             // TasksRun.
-            TaskPull.Clear();
+            TaskPull.Clear(); CurentTasksCount = 0;
             if (AllActionCompletedEvent != null) AllActionCompletedEvent();
         }
         public Errors GetArchives(WorkForm.FormDataType _data)
