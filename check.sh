@@ -8,7 +8,7 @@ if ! command -v mono >/dev/null || ! command -v socat >/dev/null || ! command -v
 fi
 gcc -shared -fPIC -o stubs/ptyshim.so stubs/ptyshim.c -ldl || exit 1
 dotnet build stubs/Meter/Meter.csproj -v q -nologo || exit 1
-dotnet build 002_HeatMeter/example/Example.csproj -v q -nologo || exit 1
+dotnet build HeatMeter/example/Example.csproj -v q -nologo || exit 1
 dotnet build tests/Tests.csproj -v q -nologo || exit 1
 # the serial line: /dev/ttyUSB90 for the program, /tmp/meter for the stand-in meter
 socat pty,raw,echo=0,link=/dev/ttyUSB90 pty,raw,echo=0,link=/tmp/meter & socat_pid=$!
