@@ -9,24 +9,24 @@ namespace HeatMeter
     public class ArchivesCl : Protocol
     {
         public ProgresValue progresvalue;
-        public enum ArchiveTypes { Hourly = (int)Fields.TypeArchive.Hourly, Daily = (int)Fields.TypeArchive.Daily, Monthly = (int)Fields.TypeArchive.Monthly };
+        public enum ArchiveTypes { Hourly = Fields.TypeArchive.Hourly, Daily = Fields.TypeArchive.Daily, Monthly = Fields.TypeArchive.Monthly };
 
         public enum ChennelMask : int
         {
-            TemperatureIn = (int)Fields.ChennelMask.TemperatureIn,
-            TemperatureOut = (int)Fields.ChennelMask.TemperatureOut,
+            TemperatureIn = Fields.ChennelMask.TemperatureIn,
+            TemperatureOut = Fields.ChennelMask.TemperatureOut,
 
-            Energy = (int)Fields.ChennelMask.Energy,
-            WaterVolume = (int)Fields.ChennelMask.WaterVolume,
-            ReverseVolume = (int)Fields.ChennelMask.WaterConsumption,
+            Energy = Fields.ChennelMask.Energy,
+            WaterVolume = Fields.ChennelMask.WaterVolume,
+            ReverseVolume = Fields.ChennelMask.WaterConsumption,
 
-            PulseInput1 = (int)Fields.ChennelMask.PulseInput1,
-            PulseInput2 = (int)Fields.ChennelMask.PulseInput2,
+            PulseInput1 = Fields.ChennelMask.PulseInput1,
+            PulseInput2 = Fields.ChennelMask.PulseInput2,
             PulseInput3 = 1 << 16,
             PulseInput4 = 1 << 17,
 
-            DeviceTemperature = (int)Fields.ChennelMask.DeviceTemperature,
-            Resets_Errors = (int)Fields.ChennelMask.Resets_Errors,
+            DeviceTemperature = Fields.ChennelMask.DeviceTemperature,
+            Resets_Errors = Fields.ChennelMask.Resets_Errors,
 
             ColdVolume = 1 << 13,
             HotVolume = 1 << 14,
@@ -78,7 +78,7 @@ namespace HeatMeter
         }
         public void SetMask(ushort _data)
         {
-            ChennelMaskOfArch = (uint)_data;
+            ChennelMaskOfArch = _data;
         }
         public int GetNumLastRequestNotes()
         {
@@ -93,16 +93,16 @@ namespace HeatMeter
             var req_list = req_all_note.SeparateForSingle();
             ArchDataKeeper.Clear();
             // здесь где запросы создаются
-            progresvalue.obnul((Int32)(req_list.Count));
+            progresvalue.obnul(req_list.Count);
                 foreach (var singleReq in req_list)//создание одиночных запросов
                 {
                     ComPort.PortConfSet(curentPort);
                     var dataReq = GetUsefulDataForUpdate(singleReq.Type, singleReq.MaskChannel, singleReq.StartTime, singleReq.EndTime);
                     int usefulSize = GetSizeUsefulDataForUpdate();
                     //сборка одиночного пакета и отправка
-                    var dataTransmit = GetMess(_addr, (byte)Fields.FunctionCode.ArchivesRead, dataReq, (byte)usefulSize);
-                    var dataReceive = new byte[256];
-                    ComPort.SendAndReceiveMessage(dataTransmit, (byte)(usefulSize + 10), dataReceive);
+                    var dataTransmit = GetMess(_addr, Fields.FunctionCode.ArchivesRead, dataReq, usefulSize);
+                    var dataReceive = new byte[MAX_MESSAGE_SIZE];
+                    ComPort.SendAndReceiveMessage(dataTransmit, (byte)(usefulSize + LENGTH_SERVICE_DATA), dataReceive);
                     var usefulData = GetUsefulDataFromReceivedMess(dataReceive);
                     try
                     {
@@ -164,7 +164,6 @@ namespace HeatMeter
         {
             var _endTimeNew = new DateTime(_endTime.Year, _endTime.Month, _endTime.Day, _endTime.Hour, _endTime.Minute, _endTime.Second);
             var _startTimeNew = new DateTime(_startTime.Year, _startTime.Month, _startTime.Day, _startTime.Hour, _startTime.Minute, _startTime.Second);
-            var delta = (TimeSpan)(_endTimeNew - _startTimeNew);
 
             if (_endTimeNew < _startTimeNew)
             {

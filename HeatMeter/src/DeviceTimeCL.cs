@@ -26,10 +26,9 @@ namespace HeatMeter
             int tempUseFulDataSize = this.GetSizeUsefulDataForUpdate();
             byte[] tempMessBuf = base.GetMess(_addr, FunctionCode.TimeRead, tempUseFulData, tempUseFulDataSize);
             byte[] tempReceivedMess = new byte[MAX_MESSAGE_SIZE];
-            ComPort.SendAndReceiveMessage(tempMessBuf, (byte)(LENGTH_SERVICE_DATA + (byte)tempUseFulDataSize), tempReceivedMess);
+            ComPort.SendAndReceiveMessage(tempMessBuf, (byte)(LENGTH_SERVICE_DATA + tempUseFulDataSize), tempReceivedMess);
             byte[] UsefulDataForReceive = this.GetUsefulDataFromReceivedMess(tempReceivedMess);
-            DateTime tempDT = new DateTime((int)(UsefulDataForReceive[0] + 2000), UsefulDataForReceive[1], UsefulDataForReceive[2], UsefulDataForReceive[3], UsefulDataForReceive[4], UsefulDataForReceive[5]);
-            DeviceTime = tempDT;
+            DeviceTime = new DateTime(UsefulDataForReceive[0] + 2000, UsefulDataForReceive[1], UsefulDataForReceive[2], UsefulDataForReceive[3], UsefulDataForReceive[4], UsefulDataForReceive[5]);
 
         }
         public void SendToDevice(UInt32 _addr, SerialPort curentPort)
@@ -39,9 +38,9 @@ namespace HeatMeter
             int tempUseFulDataSize = this.GetSizeUsefulDataForSend();
             byte[] tempMessBuf = base.GetMess(_addr, FunctionCode.TimeWrite, tempUseFulData, tempUseFulDataSize);
             byte[] tempReceivedMess = new byte[MAX_MESSAGE_SIZE];
-            ComPort.SendAndReceiveMessage(tempMessBuf, (byte)(LENGTH_SERVICE_DATA + (byte)tempUseFulDataSize), tempReceivedMess);
+            ComPort.SendAndReceiveMessage(tempMessBuf, (byte)(LENGTH_SERVICE_DATA + tempUseFulDataSize), tempReceivedMess);
             byte[] UsefulDataForReceive = this.GetUsefulDataFromReceivedMess(tempReceivedMess);
-            if (0 == (UInt16)BitConverter.ToUInt16(UsefulDataForReceive, 0))
+            if (0 == BitConverter.ToUInt16(UsefulDataForReceive, 0))
             {
                 throw new ErrorException("Ответ прибора: не удалось записать время", Errors.PROTOCOL_PARAMETR_WRITE);
             }
@@ -50,8 +49,7 @@ namespace HeatMeter
 
         private byte[] GetUsefulDataForUpdate()
         {
-            byte[] data = null;
-            return data;
+            return null;
         }
 
         private int GetSizeUsefulDataForUpdate()

@@ -121,12 +121,12 @@ namespace HeatMeter
         }
         public UInt16 GetReserNumberValue()
         {
-            UpdateValuesFromDevice((UInt32)Fields.ChennelMask.Resets_Errors);
+            UpdateValuesFromDevice(Fields.ChennelMask.Resets_Errors);
             return Values.GetResetNumber();
         }
         public UInt16 GetErrorsFlagvalue()
         {
-            UpdateValuesFromDevice((UInt32)Fields.ChennelMask.Resets_Errors);
+            UpdateValuesFromDevice(Fields.ChennelMask.Resets_Errors);
             return Values.GetErrorsFlags();
         }
         #endregion

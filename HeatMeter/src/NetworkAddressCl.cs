@@ -30,10 +30,10 @@ namespace HeatMeter
             int tempUseFulDataSize = this.GetSizeUsefulDataForSend();
             byte[] tempMessBuf = base.GetMess(_addr, FunctionCode.ParamWrite, tempUseFulData, tempUseFulDataSize);
             byte[] tempReceivedMess = new byte[MAX_MESSAGE_SIZE];
-            ComPort.SendAndReceiveMessage(tempMessBuf, (byte)(LENGTH_SERVICE_DATA + (byte)tempUseFulDataSize), tempReceivedMess);
+            ComPort.SendAndReceiveMessage(tempMessBuf, (byte)(LENGTH_SERVICE_DATA + tempUseFulDataSize), tempReceivedMess);
             byte[] UsefulDataForReceive = new byte[MAX_MESSAGE_SIZE];
             this.GetUsefulDataFromReceivedMess(tempReceivedMess,UsefulDataForReceive);
-            if (0 != (UInt16)BitConverter.ToUInt16(UsefulDataForReceive, 0))
+            if (0 != BitConverter.ToUInt16(UsefulDataForReceive, 0))
             {
                 throw new ErrorException("Ответ прибора: не удалось записать серийный номер", Errors.PROTOCOL_PARAMETR_WRITE);
             }
@@ -80,8 +80,7 @@ namespace HeatMeter
             {
                 throw new ErrorException("Не верный ответ на запрос серийного номера", Errors.PROTOCOL_CHECK_CORRECTION);
             }
-            UInt16 tempCRC;
-            tempCRC = BitConverter.ToUInt16(_data, 8);
+            UInt16 tempCRC = BitConverter.ToUInt16(_data, 8);
             if (tempCRC != this.getCRC(_data, 10))
             {
                 throw new ErrorException("Не верный CRC в ответе на запрос серийного номера", Errors.PROTOCOL_CHECK_CORRECTION);
@@ -114,7 +113,7 @@ namespace HeatMeter
         public void GetUsefulDataFromReceivedMess(byte[] _inputMess, byte[] _usefulData)
         {
             this.CheckReceivedMess(_inputMess);
-            int sizeOfUseFulBlock = (int)_inputMess[5] - LENGTH_SERVICE_DATA;
+            int sizeOfUseFulBlock = _inputMess[5] - LENGTH_SERVICE_DATA;
             try
             {
                 Array.Copy(_inputMess, LENGTH_HEDER, _usefulData, 0, sizeOfUseFulBlock);

@@ -240,9 +240,7 @@ namespace HeatMeter
                     break;
                 }
             }
-            if (flagEchoExist)
-            { }
-            else
+            if (!flagEchoExist)
                 rmCount = 0;
             while (rmCount < _receivedMessSize)
                 _outMess[omCount++] = _receivedMess[rmCount++];

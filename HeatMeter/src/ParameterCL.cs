@@ -81,27 +81,27 @@ namespace HeatMeter
         {
             ComPort.PortConfSet(curentPort);
             byte[] payload = Parameter.GetPayloadForRead();
-            byte[] MessToSend = GetMess(_addr, 10, payload, payload.Length);
-            byte[] recevMesg = new byte[256];
-            ComPort.SendAndReceiveMessage(MessToSend, (byte)(payload.Length + 10), recevMesg);
-            byte[] usefata = GetUsefulDataFromReceivedMess(recevMesg);
-            ParamValue.SetValue(usefata);
+            byte[] MessToSend = GetMess(_addr, FunctionCode.ParamRead, payload, payload.Length);
+            byte[] receivedMess = new byte[MAX_MESSAGE_SIZE];
+            ComPort.SendAndReceiveMessage(MessToSend, (byte)(payload.Length + LENGTH_SERVICE_DATA), receivedMess);
+            byte[] usefulData = GetUsefulDataFromReceivedMess(receivedMess);
+            ParamValue.SetValue(usefulData);
             if (Parameter.ValueType == ParamType.ValueTypes.VALUE_TYPE_FLOAT)
-                ParamValue.SetValue(BitConverter.ToSingle(usefata, 0));
+                ParamValue.SetValue(BitConverter.ToSingle(usefulData, 0));
             else if (Parameter.ValueType == ParamType.ValueTypes.VALUE_TYPE_INT)
-                ParamValue.SetValue(BitConverter.ToUInt32(usefata, 0));
+                ParamValue.SetValue(BitConverter.ToUInt32(usefulData, 0));
             else if (Parameter.ValueType == ParamType.ValueTypes.VALUE_TYPE_ARRAY)
-                ParamValue.SetValue(usefata);
+                ParamValue.SetValue(usefulData);
         }
         public void SendToDevice(UInt32 _addr, SerialPort curentPort)
         {
             ComPort.PortConfSet(curentPort);
             byte[] payload = Parameter.GetPayloadForWrite();
-            byte[] MessToSend = GetMess(_addr, 11, payload, payload.Length);
-            byte[] recevMesg = new byte[256];
-            ComPort.SendAndReceiveMessage(MessToSend, (byte)(payload.Length + 10), recevMesg);
-            byte[] usefata = GetUsefulDataFromReceivedMess(recevMesg);
-            UInt16 erCode = BitConverter.ToUInt16(usefata, 0);
+            byte[] MessToSend = GetMess(_addr, FunctionCode.ParamWrite, payload, payload.Length);
+            byte[] receivedMess = new byte[MAX_MESSAGE_SIZE];
+            ComPort.SendAndReceiveMessage(MessToSend, (byte)(payload.Length + LENGTH_SERVICE_DATA), receivedMess);
+            byte[] usefulData = GetUsefulDataFromReceivedMess(receivedMess);
+            UInt16 erCode = BitConverter.ToUInt16(usefulData, 0);
             if (erCode != 0x0000)
             {
                 throw new ErrorException("Не удалось записать. В устройстве защита от записи", Errors.PROTOCOL_PARAMETR_WRITE);

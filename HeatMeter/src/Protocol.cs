@@ -260,8 +260,8 @@ namespace HeatMeter
 
             if (_inputBuff[4] == 0)
             {
-                tempReason = (ProtocolErrorCode)_inputBuff[(int)(LENGTH_HEDER)];
-                switch ((ProtocolErrorCode)tempReason)
+                tempReason = (ProtocolErrorCode)_inputBuff[LENGTH_HEDER];
+                switch (tempReason)
                 {
                     case ProtocolErrorCode.DEVICE_ANSWER_WRONG_F_CODE:
                         throw new ErrorException("Ответ устройства: отсутствует запрашиваемый код функции", Errors.DEVICE_ANSWER_WRONG_F_CODE);
@@ -289,7 +289,7 @@ namespace HeatMeter
         public virtual byte[] GetUsefulDataFromReceivedMess(byte[] _inputMess)
         {
             this.CheckReceivedMess(_inputMess);
-            int sizeOfUseFulBlock = (int)_inputMess[5] - LENGTH_SERVICE_DATA;
+            int sizeOfUseFulBlock = _inputMess[5] - LENGTH_SERVICE_DATA;
             byte[] tempUsefulData = new byte[sizeOfUseFulBlock];
             try
             {

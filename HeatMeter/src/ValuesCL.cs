@@ -110,11 +110,11 @@ namespace HeatMeter
             //Формирование кадра запроса
             byte[] usefulData = GetUsefulDataForUpdate();
             int _usefullDataSize = GetSizeUsefulDataForUpdate();
-            byte[] mess = GetMess(_addr, 1, usefulData, _usefullDataSize);
+            byte[] mess = GetMess(_addr, FunctionCode.CurentValuesRead, usefulData, _usefullDataSize);
 
             //Прием ответа
-            byte[] read_mess = new byte[256];
-            ComPort.SendAndReceiveMessage(mess, (byte)(_usefullDataSize + 10), read_mess);
+            byte[] read_mess = new byte[MAX_MESSAGE_SIZE];
+            ComPort.SendAndReceiveMessage(mess, (byte)(_usefullDataSize + LENGTH_SERVICE_DATA), read_mess);
             byte[] usefulReceivedData = GetUsefulDataFromReceivedMess(read_mess);
 
             //Разбор полученного кадра
@@ -123,7 +123,7 @@ namespace HeatMeter
             _mask = ChennelMaskOfValues;
             for (ushort i = 0; i < 32; i++)
                 if (((_mask & (1 << i)) != 0))
-                    if ((1 << (i)) == 4096)
+                    if ((1 << i) == Fields.ChennelMask.Resets_Errors)
                     {
                         ResetNum = BitConverter.ToUInt16(usefulReceivedData, 4 * (index));
                         ErrorsFlags = BitConverter.ToUInt16(usefulReceivedData, 4 * (index++) + 2);
@@ -143,11 +143,11 @@ namespace HeatMeter
             byte[] usefulData = GetUsefulDataForSend(Mask_Ch, value);
             int _usefullDataSize = GetSizeUsefulDataForSend();
 
-            byte[] mess = GetMess(_addr, 3, usefulData, _usefullDataSize);
+            byte[] mess = GetMess(_addr, FunctionCode.CurentValuesWrite, usefulData, _usefullDataSize);
 
             //Прием ответа
-            byte[] read_mess = new byte[256];
-            ComPort.SendAndReceiveMessage(mess, (byte)(_usefullDataSize + 10), read_mess);
+            byte[] read_mess = new byte[MAX_MESSAGE_SIZE];
+            ComPort.SendAndReceiveMessage(mess, (byte)(_usefullDataSize + LENGTH_SERVICE_DATA), read_mess);
             byte[] usefulReceivedData = GetUsefulDataFromReceivedMess(read_mess);
 
             //Проверка ответа
