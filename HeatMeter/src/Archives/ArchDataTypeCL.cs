@@ -131,13 +131,13 @@ namespace HeatMeter.Archives
             archiveRow.Add((DeviceTemperature * _interTempMultiply).ToString());
             archiveRow.Add(Errors == null
                 ? Errors.ToString()
-                : ((Int32?)this.Errors) == 65535
+                : this.Errors == 65535
                     ? float.NaN.ToString()
                     : System.Convert.ToString((Int32)this.Errors, 2)
                       .PadLeft(16, '0'));
             archiveRow.Add(Resets == null
                 ? Resets.ToString()
-                : ((Int32?)Resets) == 65535
+                : Resets == 65535
                     ? float.NaN.ToString()
                     : Resets.Value.ToString());
             archiveRow.Add(ColdVolume.ToString());

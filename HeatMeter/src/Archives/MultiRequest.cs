@@ -41,7 +41,7 @@ namespace HeatMeter.Archives
         {
             List<SingleRequest> singleRequests = new List<SingleRequest>();
 
-            int temp = GetNumRequestsForOneChannel();
+            int numRequests = GetNumRequestsForOneChannel();
             UInt32 numChannels = GetNumOfChanels(MaskChannel);
 
             Func<DateTime, DateTime> changeTimeAtOneStep;
@@ -50,23 +50,21 @@ namespace HeatMeter.Archives
             {
                 case ArchivesCl.ArchiveTypes.Daily:
                     changeTimeAtOneStep = tempTime => tempTime.AddDays(1);
-                    changeTimeAtOneArchive = tempTime => tempTime.AddDays(23);
+                    changeTimeAtOneArchive = tempTime => tempTime.AddDays(ArchivesCl.MAX_NOTE_INDEX_IN_REQUEST);
                     break;
                 case ArchivesCl.ArchiveTypes.Hourly:
                     changeTimeAtOneStep = tempTime => tempTime.AddHours(1);
-                    changeTimeAtOneArchive = tempTime => tempTime.AddHours(23);
+                    changeTimeAtOneArchive = tempTime => tempTime.AddHours(ArchivesCl.MAX_NOTE_INDEX_IN_REQUEST);
                     break;
                 case ArchivesCl.ArchiveTypes.Monthly:
                     changeTimeAtOneStep = tempTime => tempTime.AddMonths(1);
-                    changeTimeAtOneArchive = tempTime => tempTime.AddMonths(23);
+                    changeTimeAtOneArchive = tempTime => tempTime.AddMonths(ArchivesCl.MAX_NOTE_INDEX_IN_REQUEST);
                     break;
                 default:
-                    changeTimeAtOneStep = tempTime => tempTime;
-                    changeTimeAtOneArchive = tempTime => tempTime;
                     throw new IndexOutOfRangeException("Archive multi request SeparateForSingle(): Archive type out of range");
             }
 
-            ArchivesCl.ChennelMask mskChannelSeparate2;
+            ArchivesCl.ChennelMask singleChannel;
             int k;
 
             UInt32 maskLocal = MaskChannel;
@@ -75,15 +73,15 @@ namespace HeatMeter.Archives
 
             while (numChannels != 0)
             {
-                mskChannelSeparate2 = GetSomeChannel(maskLocal);
-                maskLocal -= (UInt32)mskChannelSeparate2;
+                singleChannel = GetSomeChannel(maskLocal);
+                maskLocal -= (UInt32)singleChannel;
 
                 startLocalTime = StartTime;
                 endLocalTime = changeTimeAtOneArchive(startLocalTime);
 
-                for (k = temp; k > 0 ; k--)
+                for (k = numRequests; k > 0 ; k--)
                 {
-                    singleRequests.Add(new SingleRequest(Type, mskChannelSeparate2, startLocalTime, endLocalTime));
+                    singleRequests.Add(new SingleRequest(Type, singleChannel, startLocalTime, endLocalTime));
 
                     startLocalTime = changeTimeAtOneStep(endLocalTime);
                     endLocalTime = changeTimeAtOneArchive(startLocalTime);
@@ -109,19 +107,19 @@ namespace HeatMeter.Archives
             switch (_typeArchive)
             {
                 case ArchivesCl.ArchiveTypes.Hourly:
-                    if (startTime.AddDays(1 * (MAX_DAY_IN_HOURLY_NOTES - 1)) < endTime)
+                    if (startTime.AddDays(MAX_DAY_IN_HOURLY_NOTES - 1) < endTime)
                     {
                         throw new ErrorException(Errors.ARCHIVE_TO_MUCH_DELTA_TIME);
                     }
                     break;
                 case ArchivesCl.ArchiveTypes.Daily:
-                    if (startTime.AddDays(1 * (MAX_DAY_IN_DAILY_NOTES - 1)) < endTime)
+                    if (startTime.AddDays(MAX_DAY_IN_DAILY_NOTES - 1) < endTime)
                     {
                         throw new ErrorException(Errors.ARCHIVE_TO_MUCH_DELTA_TIME);
                     }
                     break;
                 case ArchivesCl.ArchiveTypes.Monthly:
-                    if (startTime.AddMonths(1 * (MAX_MONTH_IN_MONTHLY_NOTES - 1 )) < endTime)
+                    if (startTime.AddMonths(MAX_MONTH_IN_MONTHLY_NOTES - 1) < endTime)
                     {
                         throw new ErrorException(Errors.ARCHIVE_TO_MUCH_DELTA_TIME);
                     }
@@ -141,54 +139,51 @@ namespace HeatMeter.Archives
             DateTime endTime = new DateTime(EndTime.Year, EndTime.Month, EndTime.Day, EndTime.Hour, 0, 0);
             DateTime startTime = new DateTime(StartTime.Year, StartTime.Month, StartTime.Day, StartTime.Hour, 0, 0);
 
-            DateTime localTime = new DateTime();
-            localTime = startTime;
-            TimeSpan timeSpan = new TimeSpan();
-            timeSpan = endTime - startTime;
-            int temp = 0;
+            DateTime localTime = startTime;
+            int numRequests = 0;
 
             switch (Type)
             {
                 case ArchivesCl.ArchiveTypes.Daily:
                     while (localTime <= endTime)
                     {
-                        localTime = localTime.AddDays(23);
-                        localTime = localTime.AddDays(1 * 1);
-                        temp++;
+                        localTime = localTime.AddDays(ArchivesCl.MAX_NOTE_INDEX_IN_REQUEST);
+                        localTime = localTime.AddDays(1);
+                        numRequests++;
                     }
                     break;
                 case ArchivesCl.ArchiveTypes.Hourly:
                     while (localTime <= endTime)
                     {
-                        localTime = localTime.AddHours(23);
-                        localTime = localTime.AddHours(1 * 1);
-                        temp++;
+                        localTime = localTime.AddHours(ArchivesCl.MAX_NOTE_INDEX_IN_REQUEST);
+                        localTime = localTime.AddHours(1);
+                        numRequests++;
                     }
                     break;
                 case ArchivesCl.ArchiveTypes.Monthly:
                     while (localTime <= endTime)
                     {
-                        localTime = localTime.AddMonths(23);
-                        localTime = localTime.AddMonths(1 * 1);
-                        temp++;
+                        localTime = localTime.AddMonths(ArchivesCl.MAX_NOTE_INDEX_IN_REQUEST);
+                        localTime = localTime.AddMonths(1);
+                        numRequests++;
                     }
                     break;
                 default:
                     return 0;
             }
-            return temp;
+            return numRequests;
         }
 
         #region Private Methods
         private ArchivesCl.ChennelMask GetSomeChannel(UInt32 _mskCh)
         {
-            byte SomeNum = 0;
+            byte bitNumber = 0;
             while (_mskCh != 0)
             {
                 if ((_mskCh & 0x00000001) != 0)
-                    return (ArchivesCl.ChennelMask)(1 << SomeNum);
+                    return (ArchivesCl.ChennelMask)(1 << bitNumber);
                 _mskCh >>= 1;
-                SomeNum++;
+                bitNumber++;
             }
             return (ArchivesCl.ChennelMask)0;
         }
