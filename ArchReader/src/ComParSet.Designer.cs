@@ -98,7 +98,7 @@ namespace ArchReader
             this.Port_comboBox.Name = "Port_comboBox";
             this.Port_comboBox.Size = new System.Drawing.Size(78, 21);
             this.Port_comboBox.TabIndex = 1;
-            this.Port_comboBox.DropDown += new System.EventHandler(this.Port_comboBox_DropDownd);
+            this.Port_comboBox.DropDown += new System.EventHandler(this.Port_comboBox_DropDown);
             // 
             // Ok_button
             // 

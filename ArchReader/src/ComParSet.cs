@@ -34,8 +34,7 @@ namespace ArchReader
             // saved settings decide what the form shows.
             Storage.UpdatePortFromFile();
 
-            string[] ArrayComPortsNames = null;
-            ArrayComPortsNames = SerialPort.GetPortNames();  //получение всех доступных COM портов
+            string[] ArrayComPortsNames = SerialPort.GetPortNames();  //получение всех доступных COM портов
             if (ArrayComPortsNames.Length != 0)
             {
                 Array.Sort(ArrayComPortsNames);
@@ -73,11 +72,10 @@ namespace ArchReader
         /// Rebuilds the list on every drop-down so ports plugged in after Load appear; unlike Load
         /// it adds no "NONE" entry, so the list is empty when no port exists.
         /// </summary>
-        private void Port_comboBox_DropDownd(object sender, EventArgs e)
+        private void Port_comboBox_DropDown(object sender, EventArgs e)
         {
             Port_comboBox.Items.Clear();
-            string[] ArrayComPortsNames = null;
-            ArrayComPortsNames = SerialPort.GetPortNames();  //получение всех доступных COM портов с нормальной сортировкой
+            string[] ArrayComPortsNames = SerialPort.GetPortNames();  //получение всех доступных COM портов с нормальной сортировкой
             Array.Sort(ArrayComPortsNames);
             Port_comboBox.Items.AddRange(ArrayComPortsNames);
         }

@@ -6,29 +6,29 @@ namespace ArchReader
     class MyTable
     {
         #region Constructors
-        public MyTable(string Date, string Energy, string Value, string ReverseValue, string TempIn, string TempOut, string Impulse1, string Impulse2, string Impulse3, string Impulse4, string DeviceTemp, string Errors, string Resets, string ColdVolume, string HotVolume, string HighFlowVolume)
+        public MyTable(string Date, string Energy, string WaterVolume, string ReverseVolume, string TempIn, string TempOut, string Impulse1, string Impulse2, string Impulse3, string Impulse4, string DeviceTemp, string Errors, string Resets, string ColdVolume, string HotVolume, string HighFlowVolume)
         {
             this.Date = Date;
-            this.Energy = (Energy);
-            this.WaterVolume = (Value);
-            this.ReverseVolume = (ReverseValue);
-            this.TempIn = (TempIn);
-            this.TempOut = (TempOut);
-            this.Impulse1 = (Impulse1);
-            this.Impulse2 = (Impulse2);
-            this.Impulse3 = (Impulse3);
+            this.Energy = Energy;
+            this.WaterVolume = WaterVolume;
+            this.ReverseVolume = ReverseVolume;
+            this.TempIn = TempIn;
+            this.TempOut = TempOut;
+            this.Impulse1 = Impulse1;
+            this.Impulse2 = Impulse2;
+            this.Impulse3 = Impulse3;
             this.Impulse4 = Impulse4;
-            this.DeviceTemp = (DeviceTemp);
-            this.Errors = (Errors);
-            this.Resets = (Resets);
-            this.ColdVolume = (ColdVolume);
-            this.HotVolume = (HotVolume);
-            this.HighFlowVolume = (HighFlowVolume);
+            this.DeviceTemp = DeviceTemp;
+            this.Errors = Errors;
+            this.Resets = Resets;
+            this.ColdVolume = ColdVolume;
+            this.HotVolume = HotVolume;
+            this.HighFlowVolume = HighFlowVolume;
         }
         public MyTable(string Date, string Energy)
         {
             this.Date = Date;
-            this.Energy = (Energy);
+            this.Energy = Energy;
         }
         #endregion
 
