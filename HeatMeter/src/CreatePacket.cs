@@ -61,11 +61,10 @@ namespace HeatMeter
             byte arrayCounter = 0;
             int i;
             byte Size = (byte)(size - 2);
-            byte[] data_rx = packege;
             CRC_G = 0xffff;
             while (Size-- != 0)
             {
-                CRC_G ^= data_rx[arrayCounter++];
+                CRC_G ^= packege[arrayCounter++];
                 for (i = 0; i < 8; i++)
                 {
                     CRC_H = (byte)(CRC_G & 1);

@@ -154,11 +154,9 @@ namespace HeatMeter
             byte i = 0;
             byte ds = (byte)(size - 2);
 
-            byte[] buf = packege; 
-
             for (; ds > 0; ds--)
             {
-                reg ^= buf[i++];
+                reg ^= packege[i++];
                 for (s = 0; s < 8; s++)
                 {
                     n = (byte)(reg & 0x0001);

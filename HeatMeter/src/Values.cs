@@ -105,12 +105,11 @@ namespace HeatMeter
             // Same CRC as in Protocol_new: for a length of 10 it covers bytes 0..7 and writes the
             // result to bytes 8 and 9, low byte first.
             byte length = (byte)(size - 2);
-            byte[] buffer = packege;
             b = 0xFFFF;
 
             while (length-- > 0)
             {
-                b ^= (ushort)buffer[buffer_count++];
+                b ^= packege[buffer_count++];
                 for (i = 0; i < 8; i++)
                 {
                     // пересылка младшего бита
